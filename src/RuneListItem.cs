@@ -178,7 +178,7 @@ public class RuneListItem : BaseMonoBehaviour
         var ecm = 1f;
         if (evolutionInfo != null)
         {
-            ecm += evolutionInfo.effect/100;
+            ecm += evolutionInfo.effect/100f;
         }
         // mainProList must have no more than six labels, because propertyList holds exactly six
         // entries.

@@ -135,8 +135,7 @@ public class RuneListPanel : BaseMonoBehaviour
 			UIEventListener.Get(popItem.gameObject).onClick = OnPopItemClick;
 		}
 
-		// Filters start at "all". OnEnable resets only the labels, not these values, so a filter
-		// chosen earlier persists while the labels read "all" again.
+		// Filters start at "all"; OnEnable resets them with their labels.
 		mnquality = 0;
 		mnshape = 0;
 		mnsuit = 0;
@@ -159,6 +158,9 @@ public class RuneListPanel : BaseMonoBehaviour
 		QualityTypeTxt.text = Manager.Language.GetString ("RuneDecPanel.heroTypeTxt1");
 		ShapeTypeTxt.text = Manager.Language.GetString ("RuneDecPanel.heroNewTxt1");
 		SuitTypeTxt.text = Manager.Language.GetString ("RuneDecPanel.heroMajorTxt1");
+		mnquality = 0;
+		mnshape = 0;
+		mnsuit = 0;
 	}
 
 	void QualityClick1(GameObject button)

@@ -360,10 +360,8 @@ public class RuneSetPanel : BaseMonoBehaviour
                         float jinhuaCal = 1f;
                         if (evolution != null)
                         {
-                            // evolution.effect / 100 is evaluated before the add; if effect is an
-                            // integer type, values under 100 truncate to 0 and the multiplier
-                            // stays 1. Example: effect 150 gives 1 + 1 = 2, effect 50 gives 1.
-                            jinhuaCal = jinhuaCal + (evolution.effect / 100);
+                            // The effect is a percent: effect 20 gives 1.2.
+                            jinhuaCal = jinhuaCal + (evolution.effect / 100f);
                         }
                         for (int m = 0; m < proArry.Length; m++)
                         {

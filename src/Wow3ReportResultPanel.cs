@@ -56,7 +56,7 @@ public class Wow3ReportResultPanel : BaseMonoBehaviour
 			expList.Add(expTxt);
 		}
 		resList = new List<Transform>();
-		for(int i = 1; i < resGrid.transform.childCount; i++){
+		for(int i = 1; i <= resGrid.transform.childCount; i++){
 			Transform resItem = resGrid.transform.Find(string.Format("resItem{0}", i));
 			resList.Add(resItem);
 			resItem.gameObject.SetActive(false);

@@ -1,0 +1,5 @@
+public class ItemInfo
+{
+	public string sysid;
+	public long num;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The data of one item of a LoopScrollView.
+/// </summary>
+public class LoopItemData
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The world-war chat.
+/// </summary>
+public class Wow3ChatPanel : BaseMonoBehaviour
+{
+}
