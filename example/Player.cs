@@ -14,7 +14,7 @@ using UnityEngine.SceneManagement;
 public class Player
 {
 	static bool booted;
-	readonly Dictionary<UILabel, string> shown = new Dictionary<UILabel, string>();
+	readonly Dictionary<Component, string> shown = new Dictionary<Component, string>();
 	string tooltip;
 
 	/// <summary>Starts the servers and sets the build's and the device's settings, once a process.</summary>
@@ -110,16 +110,19 @@ public class Player
 		}
 	}
 
-	/// <summary>Prints every shown label whose text changed, and the tooltip when it changed.</summary>
+	/// <summary>Prints every shown label or input whose text changed, and the tooltip when it changed.</summary>
 	public void PrintChanges()
 	{
 		foreach (var (path, go) in Engine.Walk())
 		{
 			UILabel label = go.GetComponent<UILabel>();
-			if (label == null) continue;
-			bool known = shown.TryGetValue(label, out string old);
-			if (known ? old != label.text : label.text != "") Console.WriteLine(path + ": " + label.text);
-			shown[label] = label.text;
+			UIInput input = go.GetComponent<UIInput>();
+			if (label == null && input == null) continue;
+			Component widget = (Component)label ?? input;
+			string text = label != null ? label.text : input.value;
+			bool known = shown.TryGetValue(widget, out string old);
+			if (known ? old != text : text != "") Console.WriteLine(path + ": " + text);
+			shown[widget] = text;
 		}
 		if (UITooltip.text != tooltip)
 		{

@@ -1,9 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 
 // The player: starts the game and reads commands from standard input, one a line.
-string data = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "game-player");
-Player.Boot(data);
+// Arguments: --debug for a debug build (GlobalTools.GameDebug), then the data folder.
+GlobalTools.GameDebug = args.Contains("--debug");
+string[] folders = args.Where(a => a != "--debug").ToArray();
+Player.Boot(folders.Length > 0 ? folders[0] : Path.Combine(Path.GetTempPath(), "game-player"));
 var player = new Player();
 player.Start();
 player.RunFor(3f);

@@ -91,6 +91,10 @@ public class GameSocket : MonoBehaviour
 
 	public void Send (string cmd, object data)
 	{
+		if (client == null) {
+			Debug.Log ("socket not connected: " + cmd);
+			return;
+		}
 		JsonData msg = new JsonData ();
 		msg ["cmd"] = cmd;
 		JsonData body = data as JsonData;

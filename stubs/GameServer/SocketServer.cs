@@ -74,7 +74,7 @@ namespace GameServer
 
 		static void Write(NetworkStream stream, string cmd, int code, JsonObject data)
 		{
-			byte[] body = WebServer.Compress(new JsonObject { ["cmd"] = cmd, ["code"] = code, ["data"] = data }.ToJsonString());
+			byte[] body = WebServer.Compress(new JsonObject { ["cmd"] = cmd, ["code"] = code, ["data"] = data }.ToJsonString(WebServer.json));
 			var frame = new byte[body.Length + 4];
 			frame[0] = (byte)(body.Length >> 24); frame[1] = (byte)(body.Length >> 16); frame[2] = (byte)(body.Length >> 8); frame[3] = (byte)body.Length;
 			body.CopyTo(frame, 4);

@@ -9,6 +9,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading;
 
@@ -16,6 +18,7 @@ namespace GameServer
 {
 	public class WebServer
 	{
+		public static readonly JsonSerializerOptions json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 		readonly Store store;
 		readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 		public int port => ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -103,7 +106,7 @@ namespace GameServer
 			var answer = new JsonObject { ["list"] = list, ["self"] = self };
 			foreach (string key in new[] { "qq", "vip" })
 				if (store.servers[key] != null) answer[key] = store.servers[key].DeepClone();
-			return answer.ToJsonString();
+			return answer.ToJsonString(json);
 		}
 
 		public static byte[] Compress(string text)

@@ -115,7 +115,6 @@ namespace UnityEngine
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		internal override bool IsDead => destroyed || gameObject == null || gameObject.destroyed;
 		public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
-		public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
 	}
 
 	public class Transform : Component
@@ -125,7 +124,6 @@ namespace UnityEngine
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
 
-		public Transform transform => this;
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 		public Transform root => _parent == null ? this : _parent.root;
@@ -149,11 +147,7 @@ namespace UnityEngine
 			Engine.Refresh(gameObject);
 		}
 
-		public Vector3 position
-		{
-			get => _parent == null ? localPosition : _parent.position + _parent.rotation * localPosition;
-			set => localPosition = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * (value - _parent.position);
-		}
+		public Vector3 position => _parent == null ? localPosition : _parent.position + _parent.rotation * localPosition;
 
 		public Quaternion rotation => _parent == null ? localRotation : _parent.rotation * localRotation;
 

@@ -42,8 +42,6 @@ namespace UnityEngine
 			return v + t * q.w + Vector3.Cross(u, t);
 		}
 
-		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-
 		/// <summary>The rotation whose forward axis points along forward, with up kept upward.</summary>
 		public static Quaternion LookRotation(Vector3 forward)
 		{

@@ -22,7 +22,7 @@ namespace UnityEngine
 		long received, total;
 		byte[] data;
 
-		public string url { get; }
+		readonly string url;
 		public string error { get; private set; }
 		public bool isDone => done;
 		public byte[] bytes => data;
