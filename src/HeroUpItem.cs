@@ -10,7 +10,6 @@ public class HeroUpItem : BaseMonoBehaviour
 	public GameObject selectSp;
 	public GameObject tipSign;
 	private HeroInfo _info;
-	private int _pos;
 	private bool _isRune;
 
 	void Awake ()
@@ -18,10 +17,10 @@ public class HeroUpItem : BaseMonoBehaviour
 		UIEventListener.Get (gameObject).onClick = onClick;
 	}
 
-	// Empties the position.
+	// Empties the position; positions past the lineup's size are not shown.
 	public void show (int pos)
 	{
-		_pos = pos;
+		gameObject.SetActive (pos <= Data.role.fight_max);
 		_info = null;
 		nameTxt.text = string.Empty;
 		selectSp.SetActive (false);

@@ -7,11 +7,9 @@ public class RunePanel : BaseMonoBehaviour
 {
 	public GameObject ecmView;
 	public GameObject devView;
-	private WorldWarRuneData.RuneInfo _rune;
 
 	public void show (int type, WorldWarRuneData.RuneInfo rune)
 	{
-		_rune = rune;
 		gameObject.SetActive (true);
 		ecmView.SetActive (type == 1);
 		devView.SetActive (type == 2);

@@ -86,7 +86,7 @@ namespace UnityEngine
 		{
 			if (!go.activeInHierarchy) yield break;
 			foreach (Component c in go.components.ToArray())
-				if (c is MonoBehaviour mb && mb.active && mb.enabled) yield return mb;
+				if (c is MonoBehaviour mb && mb.active) yield return mb;
 			foreach (Transform child in go.transform.children.ToArray())
 				foreach (MonoBehaviour mb in Live(child.gameObject)) yield return mb;
 		}

@@ -6,10 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public class Behaviour : Component
-	{
-		public bool enabled = true;
-	}
+	public class Behaviour : Component { }
 
 	public class MonoBehaviour : Behaviour
 	{
