@@ -3,10 +3,8 @@ using LitJson;
 public class HeroInfo
 {
 	public int pid;
-	public int sysid;
 	public string name;
 	public int quality;
-	public int level;
 	public string mod;
 	public int rune_cpi;
 	// Suit id to the tier the worn runes reach (1 or 2).

@@ -134,7 +134,7 @@ public class LoginTests
 		Play.Click(Create + "/goBtn");
 		Play.Until(() => Play.Go("UI Root/RunePanel") != null);
 		Assert.Equal("云中鹤", Data.role.role_name);
-		Assert.Equal(3, ((HeroInfo)Data.hero.fightList[1]).sysid);
+		Assert.Equal("貂蝉", ((HeroInfo)Data.hero.fightList[1]).name);
 		Assert.Empty(Data.worldwarrune.runeList);
 	}
 
