@@ -23,12 +23,13 @@ public static class GlobalTools
 
 	/// <summary>
 	/// Makes sure the global objects exist: the manager with its language, and the socket on an
-	/// object kept across scenes.
+	/// object kept across scenes. At the start of a run it reads the version of the kept config.
 	/// </summary>
 	public static bool GotoInitDate ()
 	{
 		if (Data.Manager == null) {
 			Data.Manager = new GameManager ();
+			int.TryParse (PlayerPrefsUtility.GetString (Res.cacheVerKey), out CacheVer);
 		}
 		if (GameSocket.Instance == null) {
 			GameObject go = new GameObject ("GameSocket");

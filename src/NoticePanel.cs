@@ -24,6 +24,6 @@ public class NoticePanel : BaseMonoBehaviour
 	void onClick (GameObject go)
 	{
 		SoundUtils.PlaySFX (SoundUtils.effect.click);
-		gameObject.SetActive (false);
+		Destroy (gameObject);
 	}
 }

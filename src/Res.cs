@@ -10,6 +10,9 @@ public static class Res
 		get { return Path.Combine (Application.persistentDataPath, "cache", "config.txt"); }
 	}
 
+	// The version of the kept config, kept beside it.
+	public const string cacheVerKey = "cache/version.txt?tag=cache";
+
 	public static bool hasCache {
 		get { return File.Exists (cachePath); }
 	}

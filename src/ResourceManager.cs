@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Downloads the game's config file and keeps it where Res.hasCache looks.
+/// Downloads the game's config file and keeps it where Res.hasCache looks, with its version.
 /// </summary>
 public class ResourceManager : BaseMonoBehaviour
 {
@@ -49,6 +49,7 @@ public class ResourceManager : BaseMonoBehaviour
 		}
 		Directory.CreateDirectory (Path.GetDirectoryName (Res.cachePath));
 		File.WriteAllBytes (Res.cachePath, done.bytes);
+		PlayerPrefsUtility.SetString (Res.cacheVerKey, GlobalTools.CacheVer.ToString ());
 		done.Dispose ();
 		Cache = null;
 		label.text = string.Format (Manager.Language.GetString ("ResourceManager.progress"), 100);

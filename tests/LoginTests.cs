@@ -74,12 +74,25 @@ public class LoginTests
 	[Fact]
 	public void AnOlderClientGetsTheUpdateDialog()
 	{
-		Play.SignIn("tester", () => store.clientv = 20261202);
+		UpdateDialogAnswersYes("发现新版本，请更新后进入游戏", () => store.clientv = 20261202);
+		Assert.Contains("OpenURL: http://login.example/download/android", Play.log);
+
+		// A newer build's number: the link is the one named for this build's identifier, here none.
+		UpdateDialogAnswersYes("请下载最新版本的客户端", () =>
+		{
+			store.servers["client"] = 1001;
+			store.servers["client_url"] = "com.game.other|http://login.example/other;com.game.client|";
+		});
+		Assert.Contains("Application.Quit", Play.log);
+	}
+
+	static void UpdateDialogAnswersYes(string text, Action server)
+	{
+		Play.SignIn("tester", server);
 		Play.Click("UI Root/serverSelect/enterBtn");
 		Play.Until(() => Play.Shown("UI Root/Dialog"));
-		Assert.Equal("发现新版本，请更新后进入游戏", Play.Text("UI Root/Dialog/msgTxt"));
+		Assert.Equal(text, Play.Text("UI Root/Dialog/msgTxt"));
 		Play.Click("UI Root/Dialog/yesBtn");
-		Assert.Contains("OpenURL: http://login.example/download/android", Play.log);
 		Assert.Null(Play.Go("UI Root/RunePanel"));
 	}
 
@@ -96,11 +109,17 @@ public class LoginTests
 		store.cacheVersion = 4;
 		EnterAgain();
 		Assert.NotEqual(old, File.GetLastWriteTimeUtc(Res.cachePath));
+
+		File.SetLastWriteTimeUtc(Res.cachePath, old);
+		store.cacheVersion = 5;
+		EnterAgain(restart: true);
+		Assert.NotEqual(old, File.GetLastWriteTimeUtc(Res.cachePath));
 	}
 
-	static void EnterAgain()
+	static void EnterAgain(bool restart = false)
 	{
-		Play.player.Start();
+		if (restart) Play.Restart();
+		else Play.player.Start();
 		Play.Until(() => Play.Shown("UI Root/serverSelect"));
 		Play.Click("UI Root/serverSelect/enterBtn");
 		Play.Until(() => Play.Go("UI Root/RunePanel") != null);
@@ -186,7 +205,7 @@ public class LoginTests
 		Play.Until(() => Play.Shown("UI Root/NoticePanel"));
 		Assert.Equal("更新公告", Play.Text("UI Root/NoticePanel/titleTxt"));
 		Play.Click("UI Root/NoticePanel/closeBtn");
-		Assert.False(Play.Shown("UI Root/NoticePanel"));
+		Assert.Null(Play.Go("UI Root/NoticePanel"));
 	}
 
 	[Fact]

@@ -23,8 +23,15 @@ public static class Play
 	{
 		Player.Boot(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
 		GameServer.Servers.store.Reset();
+		Restart(before);
+	}
+
+	/// <summary>Starts the game again on the same data folder, with the globals a new run has.</summary>
+	public static void Restart(Action before = null)
+	{
 		if (GameSocket.Instance) UnityEngine.Object.Destroy(GameSocket.Instance.gameObject);
 		BralezaSDK.isLogin = false;
+		Data.Manager = null;
 		GlobalTools.CacheVer = 0;
 		Debuger.EnableLog = true;
 		log.Clear();

@@ -52,6 +52,13 @@ public class RuneTests
 		Assert.Equal("490", Play.Text(Set + "/fightTxt/fightAdd"));
 		Assert.Equal("磐石", Play.Text(Set + "/runeGroup1/Label"));
 		Assert.True(Play.Shown(Set + "/bg/FormationItem2/selectSp"));
+
+		Play.Click(Set + "/bg/FormationItem3");
+		Assert.Equal("0", Play.Text(Set + "/fightTxt/fightAdd"));
+		Assert.False(Play.Shown(Set + "/runeGroup1") || Play.Shown(Set + "/runeGroup2"));
+		Play.Click(Set + "/bg/FormationItem1");
+		Assert.Equal("烈焰", Play.Text(Set + "/runeGroup1/Label"));
+		Assert.True(Play.Shown(Set + "/runeGroup1"));
 	}
 
 	[Fact]

@@ -125,11 +125,11 @@ namespace GameServer
 			JsonObject account = store.Account(userName);
 			var answer = new JsonObject
 			{
-				["version"] = store.cacheVersion, ["client"] = 1, ["cache_url"] = "http://login.example/cache/config.json",
-				["server_id"] = serverId, ["clientv"] = store.clientv, ["server_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
-				["download_link_ios"] = "http://login.example/download/ios", ["download_link_android"] = "http://login.example/download/android",
-				["client_url"] = ""
+				["version"] = store.cacheVersion, ["server_id"] = serverId, ["clientv"] = store.clientv,
+				["server_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
 			};
+			foreach (string key in new[] { "client", "client_url", "cache_url", "download_link_ios", "download_link_android" })
+				answer[key] = store.servers[key].DeepClone();
 			if (!(account[serverId.ToString()] is JsonObject role))
 			{
 				answer["create"] = 1;
@@ -227,7 +227,7 @@ namespace GameServer
 			return 0;
 		}
 
-		/// <summary>A hero with its slots, the power of its runes and the suit tier each suit reaches (2 runes: 1, 4 runes: 2).</summary>
+		/// <summary>A hero with its slots, the power of its runes and the suit tier each suit reaches (2 runes: 1, 4 runes: 2), or null for no suit.</summary>
 		JsonObject HeroRunes(JsonObject role, JsonObject hero, bool whole)
 		{
 			var result = whole ? (JsonObject)hero.DeepClone() : new JsonObject { ["pid"] = hero["pid"].DeepClone(), ["runes"] = hero["runes"].DeepClone() };
@@ -243,7 +243,7 @@ namespace GameServer
 			var rune_suit = new JsonObject();
 			foreach (var s in suits.Where(s => s.Value >= 2)) rune_suit[s.Key.ToString()] = s.Value >= 4 ? 2 : 1;
 			result["rune_cpi"] = cpi;
-			result["rune_suit"] = rune_suit;
+			result["rune_suit"] = rune_suit.Count > 0 ? rune_suit : null;
 			return result;
 		}
 	}

@@ -72,7 +72,7 @@ namespace GameServer
 		byte[] Answer(string path)
 		{
 			string[] p = path.Trim('/').Split('/');
-			if (path == "/cache/config.json") return Encoding.UTF8.GetBytes(store.configText);
+			if (path == new Uri(store.servers["cache_url"].ToString()).AbsolutePath) return Encoding.UTF8.GetBytes(store.configText);
 			if (p.Length >= 6 && p[1] == "getServers") return Compress(ServerList(Uri.UnescapeDataString(p[5])));
 			if (p.Length >= 10 && p[1] == "loginServer")
 			{
