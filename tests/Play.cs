@@ -32,7 +32,6 @@ public static class Play
 		if (GameSocket.Instance) UnityEngine.Object.Destroy(GameSocket.Instance.gameObject);
 		BralezaSDK.isLogin = false;
 		Data.Manager = null;
-		GlobalTools.CacheVer = 0;
 		Debuger.EnableLog = true;
 		log.Clear();
 		before?.Invoke();
