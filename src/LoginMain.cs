@@ -232,6 +232,7 @@ public class LoginMain : BaseMonoBehaviour
 			CancelInvoke ("checkServerList");
 			if (w.error != null) {
 				showInfo.text = string.Format (Manager.Language.GetString ("LoginMain.showInfo7"), w.error);
+				w.Dispose ();
 				Invoke ("getServerListDelay", 3f);
 			} else {
 				showInfo.text = Manager.Language.GetString ("LoginMain.showInfo8");
@@ -259,6 +260,10 @@ public class LoginMain : BaseMonoBehaviour
 						hasSelfB = false;
 					}
 				}
+				Data.allserverAllList.Clear ();
+				Data.newserverAllList.Clear ();
+				Data.oldserverAllList.Clear ();
+				Data.serverSelfList.Clear ();
 				foreach (DictionaryEntry de in serverDic) {
 					ServerInfo si = Data.role.json2info<ServerInfo> (de.Value as JsonData);
 					Data.allserverAllList.Add (si);
@@ -406,7 +411,7 @@ public class LoginMain : BaseMonoBehaviour
 		long clientTime = GlobalTools.ClientTime;
 
 		if (clientTimeSJ > clientTime) {
-			string goUrl = downLoad_android;
+			string goUrl = Application.platform == RuntimePlatform.IPhonePlayer ? downLoad_ios : downLoad_android;
 			string txtInfo = string.IsNullOrEmpty(goUrl) ? Manager.Language.GetString ("LoginMain.titleStr1") : Manager.Language.GetString ("LoginMain.titleStr2");
 			Dialog.show (Manager.Language.GetString ("DialogDefaultTitle"), txtInfo, delegate(bool yes) {
 				if (!string.IsNullOrEmpty(goUrl)) {
@@ -431,6 +436,7 @@ public class LoginMain : BaseMonoBehaviour
 			Dialog.show (Manager.Language.GetString ("DialogDefaultTitle"), txtInfo, delegate(bool yes) {
 				if (!string.IsNullOrEmpty(goUrl)) {
 					showInfo.text = Manager.Language.GetString ("LoginMain.titleStr1");
+					Application.OpenURL (goUrl);
 				} else {
 					Manager.exit();
 				}

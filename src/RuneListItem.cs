@@ -215,6 +215,7 @@ public class RuneListItem : BaseMonoBehaviour
                 // proHash keys are 1-based, so child i shows extra property i+1.
                 if (proHash.Contains(i+1))
                 {
+                    secondProList.GetChild(i).gameObject.SetActive(true);
                     var runePro = (WorldWarRuneData.RunePro) proHash[i + 1];
                     keyObj.text = Meldevio.Manager.Language.GetString(string.Format("Equip.prop.{0}", runePro.prop));
                     valueObj.text = ItemConstants.getColorNameByQuality("+" + runePro.value.ToString(), runePro.quality);
@@ -278,10 +279,11 @@ public class RuneListItem : BaseMonoBehaviour
             runeHeroNameTxt.gameObject.transform.parent.gameObject.SetActive(true);
         }
 
-        // Unworn runes offer equip, worn runes offer change. This ignores the slot-shape check in
-        // show().
+        // Unworn runes offer equip, worn runes offer change, or take-off when this hero wears it.
+        // This ignores the slot-shape check in show().
         btnEqu.SetActive(info.heroid == 0);
         btnCha.SetActive(!(info.heroid == 0));
+        btnCha.transform.Find("Label").GetComponent<UILabel>().text = Meldevio.Manager.Language.GetString(info.heroid == _hinfo.pid ? "RuneListItem.takeoffTxt" : "RuneListItem.changeTxt");
         
     }
 }

@@ -429,11 +429,12 @@ public class RuneListPanel : BaseMonoBehaviour
 	/// <summary>
 	/// Builds a composite sort key in ccr by layering passes: each pass sorts by one field, then
 	/// folds the new position into ccr at a higher multiplier. The final sort on ccr alone then
-	/// orders by shape, then equipped, then cpi, then enchant, then upgrade. With 100 per tier, a
-	/// list of 100 or more runes lets a lower tier spill into the next.
+	/// orders by shape, then equipped, then cpi, then enchant, then upgrade. Each tier is as wide as
+	/// the list, so no position spills into the next tier.
 	/// </summary>
 	private void Sort()
 	{
+		long n = Data.worldwarrune.runeList.Count;
 		Data.worldwarrune.runeList.Sort(new OrderCompareup());
 		for (int i = 0; i < Data.worldwarrune.runeList.Count; i++)
 		{
@@ -441,52 +442,52 @@ public class RuneListPanel : BaseMonoBehaviour
 			msgInfo.ccr = i;
 		}
 
-		// ccr = 100 * enchant rank + upgrade rank. For example, the 3rd by enchant (i=2) and 5th
-		// by upgrade (ccr 4) gives 204.
+		// ccr = n * enchant rank + upgrade rank. For example, with 100 runes the 3rd by enchant
+		// (i=2) and 5th by upgrade (ccr 4) gives 204.
 		Data.worldwarrune.runeList.Sort(new OrderCompareen());
 		for (int i = 0; i < Data.worldwarrune.runeList.Count; i++)
 		{
 			msgInfo = (WorldWarRuneData.RuneInfo)Data.worldwarrune.runeList[i];
-			msgInfo.ccr = 100 * i + msgInfo.ccr;
+			msgInfo.ccr = n * i + msgInfo.ccr;
 		}
 
-		// Adds 10000 * cpi rank, so power outranks enchant and upgrade. With 4 runes at cpi rank
+		// Adds n * n * cpi rank, so power outranks enchant and upgrade. With 100 runes at cpi rank
 		// 1, enchant rank 2 and upgrade rank 4, ccr is 10204.
 		Data.worldwarrune.runeList.Sort(new OrderCompare());
 		for (int i = 0; i < Data.worldwarrune.runeList.Count; i++)
 		{
 			msgInfo = (WorldWarRuneData.RuneInfo)Data.worldwarrune.runeList[i];
-			msgInfo.ccr = 10000 * i + msgInfo.ccr;
+			msgInfo.ccr = n * n * i + msgInfo.ccr;
 		}
 
 		// After this sort the positions are unused. Only whether heroid is non-zero matters,
-		// adding a flat 1000000 so equipped runes sort after unequipped ones.
+		// adding a flat n * n * n so equipped runes sort after unequipped ones.
 		Data.worldwarrune.runeList.Sort(new OrderCompareb());
 		for (var i = 0; i < Data.worldwarrune.runeList.Count; i++)
 		{
 			msgInfo = (WorldWarRuneData.RuneInfo)Data.worldwarrune.runeList[i];
 			if (msgInfo.heroid != 0)
 			{
-				msgInfo.ccr = 1000000 + msgInfo.ccr;
+				msgInfo.ccr = n * n * n + msgInfo.ccr;
 			}
 		}
 
-		// Adds 100000000 * shape, except for runes whose shape equals _shape, which keep a zero
-		// shape term and so sort first. At these multipliers a shape above 21 overflows int.
+		// Adds n * n * n * n * shape, except for runes whose shape equals _shape, which keep a zero
+		// shape term and so sort first.
 		Data.worldwarrune.runeList.Sort(new OrderComparea());
 		for (var i = 0; i < Data.worldwarrune.runeList.Count; i++)
 		{
 			msgInfo = (WorldWarRuneData.RuneInfo)Data.worldwarrune.runeList[i];
-			// Shape 2 with ccr 1010204 becomes 201010204. If _shape is 2, it returns to 1010204.
-			msgInfo.ccr = 100000000 * msgInfo.shape + msgInfo.ccr;
+			// With 100 runes, shape 2 with ccr 1010204 becomes 201010204. If _shape is 2, it
+			// returns to 1010204.
+			msgInfo.ccr = n * n * n * n * msgInfo.shape + msgInfo.ccr;
 			if (msgInfo.shape == _shape)
 			{
-				msgInfo.ccr = msgInfo.ccr - 100000000 * msgInfo.shape;
+				msgInfo.ccr = msgInfo.ccr - n * n * n * n * msgInfo.shape;
 			}
 		}
 
-		// ccr differences stay within int only while the keys above do. The comparers all
-		// subtract, so a large gap would flip their sign.
+		// ccr is a long, so it is compared rather than subtracted.
 		Data.worldwarrune.runeList.Sort(new OrderComparez());
 		for (var i = 0; i < Data.worldwarrune.runeList.Count; i++)
 		{
@@ -611,7 +612,7 @@ public class RuneListPanel : BaseMonoBehaviour
 		{
 			WorldWarRuneData.RuneInfo xinfo = (WorldWarRuneData.RuneInfo)x;
 			WorldWarRuneData.RuneInfo yinfo = (WorldWarRuneData.RuneInfo)y;
-			return xinfo.ccr - yinfo.ccr;
+			return xinfo.ccr.CompareTo(yinfo.ccr);
 		}
 
 		#endregion

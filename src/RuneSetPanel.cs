@@ -496,10 +496,14 @@ public class RuneSetPanel : BaseMonoBehaviour
                     }
                     i++;
                 }
-                // With one suit the second slot is hidden; with zero entries neither slot is
-                // touched and both keep whatever the previous hero showed.
+                // With one suit the second slot is hidden; with zero entries both are.
                 if (i == 1)
                 {
+                    runeGroup2.gameObject.SetActive(false);
+                }
+                else if (i == 0)
+                {
+                    runeGroup1.gameObject.SetActive(false);
                     runeGroup2.gameObject.SetActive(false);
                 }
             }

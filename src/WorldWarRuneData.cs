@@ -22,7 +22,7 @@ public class WorldWarRuneData
 		public int cpi;
 		public int shape;
 		// The sort key of the rune list.
-		public int ccr;
+		public long ccr;
 	}
 
 	public class RunePro

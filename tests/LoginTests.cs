@@ -76,6 +76,12 @@ public class LoginTests
 	{
 		UpdateDialogAnswersYes("发现新版本，请更新后进入游戏", () => store.clientv = 20261202);
 		Assert.Contains("OpenURL: http://login.example/download/android", Play.log);
+		try
+		{
+			UpdateDialogAnswersYes("发现新版本，请更新后进入游戏", () => { store.clientv = 20261202; Application.platform = RuntimePlatform.IPhonePlayer; });
+			Assert.Contains("OpenURL: http://login.example/download/ios", Play.log);
+		}
+		finally { Application.platform = RuntimePlatform.Android; }
 
 		// A newer build's number: the link is the one named for this build's identifier, here none.
 		UpdateDialogAnswersYes("请下载最新版本的客户端", () =>
@@ -84,6 +90,13 @@ public class LoginTests
 			store.servers["client_url"] = "com.game.other|http://login.example/other;com.game.client|";
 		});
 		Assert.Contains("Application.Quit", Play.log);
+
+		UpdateDialogAnswersYes("发现新版本，请更新后进入游戏", () =>
+		{
+			store.servers["client"] = 1001;
+			store.servers["client_url"] = "com.game.client|http://login.example/client";
+		});
+		Assert.Contains("OpenURL: http://login.example/client", Play.log);
 	}
 
 	static void UpdateDialogAnswersYes(string text, Action server)

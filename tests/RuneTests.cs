@@ -145,6 +145,7 @@ public class RuneTests
 		Play.Click("UI Root/Dialog/yesBtn");
 		Play.Until(() => Data.worldwarrune.GetRuneInfoById(11).heroid == 2);
 		Assert.False(Play.Shown(List));
+		Assert.Equal("卸下", Play.Text(RowOf("烈焰之心") + "/btnCha/Label"));
 		Assert.Equal("730", Play.Text(Set + "/fightTxt/fightAdd"));
 		Assert.Equal(300, ((HeroInfo)Data.hero.heroHash[1]).rune_cpi);
 		Assert.True(Play.Go("UI Root/WorldWarPanel/runeTipSign").activeSelf);

@@ -1,16 +1,18 @@
 // Stand-in for UnityEngine.Application, Debug and SceneManager. The host sets version,
-// identifier and persistentDataPath, as the build settings and the device would.
+// identifier, platform and persistentDataPath, as the build settings and the device would.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { Android, IPhonePlayer }
 
 	public static class Application
 	{
 		public static string version = "1.0";
 		public static string identifier = "com.example.game";
+		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static string persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data");
 		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static event Action<string> logMessageReceived;
