@@ -87,7 +87,7 @@ public class Wow3ReportResultPanel : BaseMonoBehaviour
 		heroLeft = transform.Find("heroLeft").GetComponent<Wow3ReportHero>();
 		heroRight = transform.Find("heroRight").GetComponent<Wow3ReportHero>();
 		
-		expGrid = transform.Find("Grid").transform;
+		expGrid = transform.Find("Grid");
 		
 		btnScrollView = transform.Find("btnScrollView").GetComponent<UIScrollView>();
 		btnGrid = transform.Find("btnScrollView/btnGrid").GetComponent<UIGrid>();
@@ -552,19 +552,19 @@ public class Wow3ReportResultPanel : BaseMonoBehaviour
 			}
 		}
 		// 资源信息
-		List<ItemInfo> l = ResInfo.str2itemList(info.res);
+		List<ItemInfo> resItems = ResInfo.str2itemList(info.res);
 		for(int i = 0; i < resList.Count; i++)
 		{
 			resList[i].gameObject.SetActive(false);
 		}
 		// With no resources only the empty sign is shown.
-		noResSign.SetActive(l.Count == 0);
-		if(l.Count != 0)
+		noResSign.SetActive(resItems.Count == 0);
+		if(resItems.Count != 0)
 		{
 			
-			for(int i = 0; i < l.Count; i++)
+			for(int i = 0; i < resItems.Count; i++)
 			{
-				ItemInfo item = l[i];
+				ItemInfo item = resItems[i];
 				UISprite resIcon = resList[i].GetComponent<UISprite>();
 				UILabel resNum = resList[i].Find("resTxt").GetComponent<UILabel>();
 				

@@ -10,13 +10,12 @@ public class Wow3ReportScrollView : DynamicScrollView
 	public GameObject addItem(WorldWarData.ReportInfo info)
     {
 		GameObject go;
-		GameObject tmp_itemObject = itemObject;
         // The entry goes under the grid when one is set so the grid can lay it out; otherwise it
         // is parented directly to the scroll view.
         if (grid) {
-			go = NGUITools.AddChild(grid.gameObject, tmp_itemObject);			
+			go = NGUITools.AddChild(grid.gameObject, itemObject);			
         } else {
-			go = NGUITools.AddChild(scroll.gameObject, tmp_itemObject);
+			go = NGUITools.AddChild(scroll.gameObject, itemObject);
         }
 		
 		Wow3ReportItem item = go.GetComponent<Wow3ReportItem>();
