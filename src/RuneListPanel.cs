@@ -110,9 +110,9 @@ public class RuneListPanel : BaseMonoBehaviour
 		heroMajorTxt9.text = Manager.Language.GetString ("RuneDecPanel.heroMajorTxt9");
 
 		UIEventListener.Get(black).onClick = onClick;
-		UIEventListener.Get(popupList.transform.Find("QualityType/selectBtn2").gameObject).onClick = QualityClick1;
-		UIEventListener.Get(popupList.transform.Find("ShapeType/selectBtn2").gameObject).onClick = QualityClick2;
-		UIEventListener.Get(popupList.transform.Find("SuitType/selectBtn2").gameObject).onClick = QualityClick3;
+		UIEventListener.Get(popupList.transform.Find("QualityType/selectBtn2").gameObject).onClick = QualityClick;
+		UIEventListener.Get(popupList.transform.Find("ShapeType/selectBtn2").gameObject).onClick = ShapeClick;
+		UIEventListener.Get(popupList.transform.Find("SuitType/selectBtn2").gameObject).onClick = SuitClick;
 
 		// These loops rebuild the same names as the Finds above: "10"+mn gives 100..107, "100"+mn
 		// gives 1000..1004, "1000"+mn gives 10000..10008. Each single-digit mn keeps the ids
@@ -120,19 +120,19 @@ public class RuneListPanel : BaseMonoBehaviour
 		for (int mn = 0; mn <= 7; mn++)
 		{
 			var popItem = popupList.transform.Find("QualityType/Grid/selectListBtn10" + mn).gameObject;
-			UIEventListener.Get(popItem.gameObject).onClick = OnPopItemClick;
+			UIEventListener.Get(popItem).onClick = OnPopItemClick;
 		}
 
 		for (int mn = 0; mn <= 4; mn++)
 		{
 			var popItem = popupList.transform.Find("ShapeType/Grid/selectListBtn100" + mn).gameObject;
-			UIEventListener.Get(popItem.gameObject).onClick = OnPopItemClick;
+			UIEventListener.Get(popItem).onClick = OnPopItemClick;
 		}
 
 		for (int mn = 0; mn <= 8; mn++)
 		{
 			var popItem = popupList.transform.Find("SuitType/Grid/selectListBtn1000" + mn).gameObject;
-			UIEventListener.Get(popItem.gameObject).onClick = OnPopItemClick;
+			UIEventListener.Get(popItem).onClick = OnPopItemClick;
 		}
 
 		// Filters start at "all"; OnEnable resets them with their labels.
@@ -163,7 +163,7 @@ public class RuneListPanel : BaseMonoBehaviour
 		mnsuit = 0;
 	}
 
-	void QualityClick1(GameObject button)
+	void QualityClick(GameObject button)
 	{
 		SoundUtils.PlaySFX(SoundUtils.effect.click);
 		showOrHidePoplist(false, 2);
@@ -171,7 +171,7 @@ public class RuneListPanel : BaseMonoBehaviour
 		showOrHidePoplist(true, 1);
 	}
 
-	void QualityClick2(GameObject button)
+	void ShapeClick(GameObject button)
 	{
 		SoundUtils.PlaySFX(SoundUtils.effect.click);
 		showOrHidePoplist(false, 1);
@@ -179,7 +179,7 @@ public class RuneListPanel : BaseMonoBehaviour
 		showOrHidePoplist(true, 2);
 	}
 
-	void QualityClick3(GameObject button)
+	void SuitClick(GameObject button)
 	{
 		SoundUtils.PlaySFX(SoundUtils.effect.click);
 		showOrHidePoplist(false, 2);
@@ -370,23 +370,23 @@ public class RuneListPanel : BaseMonoBehaviour
 	/// </summary>
 	public void refreshRuneInfo(int id, int oldid)
 	{
-		bool ed = false;
-		bool od = oldid == 0;
+		bool idFound = false;
+		bool oldFound = oldid == 0;
 		for (int i = 0; i < list.itemParent.transform.childCount; i++)
 		{
 			RuneListItem item = list.itemParent.transform.GetChild(i).GetComponent<RuneListItem>();
 			if (item._info.id == id)
 			{
-				ed = true;
+				idFound = true;
 				item.refresh(id);
 			}
-			if (ed && od) break;
+			if (idFound && oldFound) break;
 			if (item._info.id == oldid)
 			{
-				od = true;
+				oldFound = true;
 				item.refresh(oldid);
 			}
-			if (ed && od) break;
+			if (idFound && oldFound) break;
 		}
 	}
 
@@ -435,7 +435,7 @@ public class RuneListPanel : BaseMonoBehaviour
 	private void Sort()
 	{
 		long n = Data.worldwarrune.runeList.Count;
-		Data.worldwarrune.runeList.Sort(new OrderCompareup());
+		Data.worldwarrune.runeList.Sort(new OrderCompareUpgrade());
 		for (int i = 0; i < Data.worldwarrune.runeList.Count; i++)
 		{
 			msgInfo = (WorldWarRuneData.RuneInfo)Data.worldwarrune.runeList[i];
@@ -444,7 +444,7 @@ public class RuneListPanel : BaseMonoBehaviour
 
 		// ccr = n * enchant rank + upgrade rank. For example, with 100 runes the 3rd by enchant
 		// (i=2) and 5th by upgrade (ccr 4) gives 204.
-		Data.worldwarrune.runeList.Sort(new OrderCompareen());
+		Data.worldwarrune.runeList.Sort(new OrderCompareEnchant());
 		for (int i = 0; i < Data.worldwarrune.runeList.Count; i++)
 		{
 			msgInfo = (WorldWarRuneData.RuneInfo)Data.worldwarrune.runeList[i];
@@ -453,7 +453,7 @@ public class RuneListPanel : BaseMonoBehaviour
 
 		// Adds n * n * cpi rank, so power outranks enchant and upgrade. With 100 runes at cpi rank
 		// 1, enchant rank 2 and upgrade rank 4, ccr is 10204.
-		Data.worldwarrune.runeList.Sort(new OrderCompare());
+		Data.worldwarrune.runeList.Sort(new OrderCompareCpi());
 		for (int i = 0; i < Data.worldwarrune.runeList.Count; i++)
 		{
 			msgInfo = (WorldWarRuneData.RuneInfo)Data.worldwarrune.runeList[i];
@@ -462,7 +462,7 @@ public class RuneListPanel : BaseMonoBehaviour
 
 		// After this sort the positions are unused. Only whether heroid is non-zero matters,
 		// adding a flat n * n * n so equipped runes sort after unequipped ones.
-		Data.worldwarrune.runeList.Sort(new OrderCompareb());
+		Data.worldwarrune.runeList.Sort(new OrderCompareHero());
 		for (var i = 0; i < Data.worldwarrune.runeList.Count; i++)
 		{
 			msgInfo = (WorldWarRuneData.RuneInfo)Data.worldwarrune.runeList[i];
@@ -474,7 +474,7 @@ public class RuneListPanel : BaseMonoBehaviour
 
 		// Adds n * n * n * n * shape, except for runes whose shape equals _shape, which keep a zero
 		// shape term and so sort first.
-		Data.worldwarrune.runeList.Sort(new OrderComparea());
+		Data.worldwarrune.runeList.Sort(new OrderCompareShape());
 		for (var i = 0; i < Data.worldwarrune.runeList.Count; i++)
 		{
 			msgInfo = (WorldWarRuneData.RuneInfo)Data.worldwarrune.runeList[i];
@@ -488,7 +488,7 @@ public class RuneListPanel : BaseMonoBehaviour
 		}
 
 		// ccr is a long, so it is compared rather than subtracted.
-		Data.worldwarrune.runeList.Sort(new OrderComparez());
+		Data.worldwarrune.runeList.Sort(new OrderCompareCcr());
 		for (var i = 0; i < Data.worldwarrune.runeList.Count; i++)
 		{
 			msgInfo = (WorldWarRuneData.RuneInfo)Data.worldwarrune.runeList[i];
@@ -512,27 +512,27 @@ public class RuneListPanel : BaseMonoBehaviour
 
 	public class RuneListItemData : LoopItemData
 	{
-		public WorldWarRuneData.RuneInfo hInfo;
+		public WorldWarRuneData.RuneInfo runeInfo;
 
-		public RuneListItemData(WorldWarRuneData.RuneInfo _hInfo)
+		public RuneListItemData(WorldWarRuneData.RuneInfo _runeInfo)
 		{
-			this.hInfo = _hInfo;
+			this.runeInfo = _runeInfo;
 		}
 	}
 
 	void OnItemInit(LoopItemObject item, LoopItemData data, int index)
 	{
 		RuneListItemData rdata = data as RuneListItemData;
-		RuneListItem backpackItem = item.widget.GetComponent<RuneListItem>();
+		RuneListItem runeItem = item.widget.GetComponent<RuneListItem>();
 		if(rdata != null)
-			backpackItem.show(rdata.hInfo, _slot, _hinfo, getIsEmpty());
+			runeItem.show(rdata.runeInfo, _slot, _hinfo, getIsEmpty());
 	}
 
 
 	/// <summary>
 	/// Each comparer takes RuneInfo boxed as object and throws on any other type.
 	/// </summary>
-	class OrderCompare : IComparer
+	class OrderCompareCpi : IComparer
 	{
 		#region IComparer Members
 
@@ -548,7 +548,7 @@ public class RuneListPanel : BaseMonoBehaviour
 		#endregion
 	}
 
-	class OrderCompareen : IComparer
+	class OrderCompareEnchant : IComparer
 	{
 		#region IComparer Members
 
@@ -562,7 +562,7 @@ public class RuneListPanel : BaseMonoBehaviour
 		#endregion
 	}
 
-	class OrderCompareup : IComparer
+	class OrderCompareUpgrade : IComparer
 	{
 		#region IComparer Members
 
@@ -576,7 +576,7 @@ public class RuneListPanel : BaseMonoBehaviour
 		#endregion
 	}
 
-	class OrderComparea : IComparer
+	class OrderCompareShape : IComparer
 	{
 		#region IComparer Members
 
@@ -590,7 +590,7 @@ public class RuneListPanel : BaseMonoBehaviour
 		#endregion
 	}
 
-	class OrderCompareb : IComparer
+	class OrderCompareHero : IComparer
 	{
 		#region IComparer Members
 
@@ -604,7 +604,7 @@ public class RuneListPanel : BaseMonoBehaviour
 		#endregion
 	}
 
-	class OrderComparez : IComparer
+	class OrderCompareCcr : IComparer
 	{
 		#region IComparer Members
 
