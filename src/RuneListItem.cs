@@ -198,7 +198,7 @@ public class RuneListItem : BaseMonoBehaviour
             runeHeroNameTxt.text = string.Format(Meldevio.Manager.Language.GetString("RuneListItem.isEquiping"), HeroConstants.getHeroName(heroInfo.name, heroInfo.quality));
         }
         // The wearer line is visible only while some hero wears the rune.
-        runeHeroNameTxt.gameObject.transform.parent.gameObject.SetActive(!(info.heroid == 0));
+        runeHeroNameTxt.transform.parent.gameObject.SetActive(info.heroid != 0);
         // The count shows enchants done against the slots allowed for the rune's quality, e.g.
         // "2/4".
         runeFumoValue.text = string.Format("{0}/{1}", info.enchant, enchantInfo.enchant_num);
@@ -270,19 +270,19 @@ public class RuneListItem : BaseMonoBehaviour
         // A heroid with no hero in the table, as with 0, hides the wearer line.
         if (heroInfo == null)
         {
-            runeHeroNameTxt.gameObject.transform.parent.gameObject.SetActive(false);
+            runeHeroNameTxt.transform.parent.gameObject.SetActive(false);
         }
         else
         {
             runeHeroNameTxt.text = string.Format(Meldevio.Manager.Language.GetString("RuneListItem.isEquiping"),
             HeroConstants.getHeroName(heroInfo.name, heroInfo.quality));
-            runeHeroNameTxt.gameObject.transform.parent.gameObject.SetActive(true);
+            runeHeroNameTxt.transform.parent.gameObject.SetActive(true);
         }
 
         // Unworn runes offer equip, worn runes offer change, or take-off when this hero wears it.
         // This ignores the slot-shape check in show().
         btnEqu.SetActive(info.heroid == 0);
-        btnCha.SetActive(!(info.heroid == 0));
+        btnCha.SetActive(info.heroid != 0);
         btnCha.transform.Find("Label").GetComponent<UILabel>().text = Meldevio.Manager.Language.GetString(info.heroid == _hinfo.pid ? "RuneListItem.takeoffTxt" : "RuneListItem.changeTxt");
         
     }

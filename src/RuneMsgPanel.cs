@@ -82,7 +82,7 @@ public class RuneMsgPanel : BaseMonoBehaviour
 		gameObject.SetActive(true);
 		_info = info;
 		wow_rune_info wowInfo = (wow_rune_info)Cache.WowRuneInfoList[info.sysid];
-		runeNameTxt.text = runeNameTxt.text = ItemConstants.getColorNameByQuality(wowInfo.name, wowInfo.quality) + "+" +　info.upgrade;
+		runeNameTxt.text = ItemConstants.getColorNameByQuality(wowInfo.name, wowInfo.quality) + "+" + info.upgrade;
 		runeFightNum.text = wowInfo.cpi.ToString();
 		groupDesTxt.text = Regex.Unescape(wowInfo.suit_des);
 		runeDesTxt.text = Regex.Unescape(wowInfo.des);

@@ -332,8 +332,8 @@ public class RuneSetPanel : BaseMonoBehaviour
                         WorldWarRuneData.RuneInfo info = Data.worldwarrune.GetRuneInfoById(id);
                         if (info.pro_ex != null)
                         {
-                            Hashtable huifuhash = Data.worldwarrune.GetRuneProHash(info.pro_ex);
-                            IDictionaryEnumerator iter = huifuhash.GetEnumerator();
+                            Hashtable proHash = Data.worldwarrune.GetRuneProHash(info.pro_ex);
+                            IDictionaryEnumerator iter = proHash.GetEnumerator();
                             while (iter.MoveNext())
                             {
                                 WorldWarRuneData.RunePro pro = (WorldWarRuneData.RunePro)iter.Value;
