@@ -10,7 +10,7 @@ public class CacheData
 {
 	private static CacheData instance;
 
-	public Hashtable WeaponTypeInfoListList;
+	public Hashtable WeaponTypeInfoList;
 	public Hashtable WeaponTypeChangeList;
 	public Hashtable SettingInfo;
 	public Hashtable WowRuneInfoList;
@@ -36,7 +36,7 @@ public class CacheData
 	public CacheData (string text)
 	{
 		JsonData tables = JsonMapper.ToObject (text);
-		WeaponTypeInfoListList = load<weapon_type_info> (tables, "weapon_type_info", "id");
+		WeaponTypeInfoList = load<weapon_type_info> (tables, "weapon_type_info", "id");
 		WeaponTypeChangeList = load<weapon_type_change> (tables, "weapon_type_change", "id");
 		SettingInfo = load<setting_info> (tables, "setting_info", "name");
 		WowRuneInfoList = load<wow_rune_info> (tables, "wow_rune_info", "id");

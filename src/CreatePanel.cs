@@ -78,13 +78,13 @@ public class CreatePanel : BaseMonoBehaviour {
 	}
 	void showMajorInfo (int major) {
 		_selectMajor = major;
-		weapon_type_info wti = (weapon_type_info)Cache.WeaponTypeInfoListList [major];
+		weapon_type_info wti = (weapon_type_info)Cache.WeaponTypeInfoList [major];
 		Hashtable WCL = Cache.WeaponTypeChangeList;
 		ArrayList arr = new ArrayList ();
-		foreach (DictionaryEntry key in WCL) {
-			weapon_type_change de = (weapon_type_change)key.Value;
-			if (de.type == major) {
-				arr.Add (de);
+		foreach (DictionaryEntry de in WCL) {
+			weapon_type_change change = (weapon_type_change)de.Value;
+			if (change.type == major) {
+				arr.Add (change);
 			}
 		}
 		majorTxt.text = wti.intro;

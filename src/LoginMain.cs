@@ -251,8 +251,7 @@ public class LoginMain : BaseMonoBehaviour
 					qqTxt.text = Manager.Language.GetString ("");
 				}
 				IDictionary serverDic = data ["list"] as IDictionary;
-				IDictionary outDic = data as IDictionary;
-				bool hasSelfB = outDic.Contains ("self");
+				bool hasSelfB = backDic.Contains ("self");
 				IDictionary selfDic = null;
 				if (hasSelfB) {
 					selfDic = data ["self"] as IDictionary;
@@ -366,8 +365,8 @@ public class LoginMain : BaseMonoBehaviour
 	void getVersion (JsonData msg)
 	{
 		int serverVersion = (int)msg ["data"] ["version"];
-		int clientVersion = (int)msg ["data"] ["cache"];
-		showVersion (clientVersion, serverVersion);
+		int cacheVersion = (int)msg ["data"] ["cache"];
+		showVersion (cacheVersion, serverVersion);
 	}
 
 	void getNoticeBack (JsonData msg)
@@ -405,7 +404,7 @@ public class LoginMain : BaseMonoBehaviour
 		WWW w = new WWW (url);
 		GlobalTools.ClientVer = clientVersion;
 		GlobalTools.CacheVer = serverVersion;
-		GlobalTools.CacheUrl = "" + cacheUrl + "";
+		GlobalTools.CacheUrl = cacheUrl;
 		Debuger.Log ("CacheUrl->" + GlobalTools.CacheUrl);
 
 		long clientTime = GlobalTools.ClientTime;
@@ -488,7 +487,7 @@ public class LoginMain : BaseMonoBehaviour
 
 		bg.gameObject.SetActive (true);
 		movie.gameObject.SetActive (false);
-		plane.gameObject.SetActive (false);
+		plane.SetActive (false);
 	}
 
 

@@ -10,7 +10,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		public Transform transform { get; }
 		public bool activeSelf { get; internal set; } = true;
-		public GameObject gameObject => this;
 
 		public GameObject(string name) : this(name, true) { }
 
