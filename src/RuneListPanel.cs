@@ -207,18 +207,18 @@ public class RuneListPanel : BaseMonoBehaviour
 		black.SetActive(show);
 		if(type == 1)
 		{
-			var popupList = this.popupList.transform.Find("QualityType/Grid").gameObject;
-			popupList.SetActive(show);
+			var grid = popupList.transform.Find("QualityType/Grid").gameObject;
+			grid.SetActive(show);
 		}
 		else if(type == 2)
 		{
-			var popupList = this.popupList.transform.Find("ShapeType/Grid").gameObject;
-			popupList.SetActive(show);
+			var grid = popupList.transform.Find("ShapeType/Grid").gameObject;
+			grid.SetActive(show);
 		}
 		else if(type == 3)
 		{
-			var popupList = this.popupList.transform.Find("SuitType/Grid").gameObject;
-			popupList.SetActive(show);
+			var grid = popupList.transform.Find("SuitType/Grid").gameObject;
+			grid.SetActive(show);
 		}
 	}
 
